@@ -1,8 +1,6 @@
 using com.clover.remotepay.sdk;
 using Resto.Front.Api;
 using System;
-using Resto.Front.Api.Attributes;
-using Resto.Front.Api.Attributes.JetBrains;
 using Resto.Front.Api.Data.Orders;
 
 

@@ -175,7 +175,7 @@ namespace Resto.Front.Api.CloverPlugin
 						PluginContext.Operations.AddWarningMessage("Tips are not configured. Please check settings. Payment processed in braratro without tips.", paymentSystemName);
 						return;
 					}
-					operationService.AddDonation(order, donation_type, payment_type, null, true, donation, operationService.AuthenticateByPin("<INTEGRATION_USER_PIN>"));
+					operationService.AddDonation(order, donation_type, payment_type, null, true, donation, operationService.AuthenticateByPin(Settings.Default.IntegrationUserPin));
 				}
 
 				// send to printing
