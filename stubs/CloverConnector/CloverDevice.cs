@@ -71,7 +71,7 @@ namespace com.clover.remotepay.sdk
 			{
 				waitingRequest = request;
 				waiting = payment;
-				var challenge = new Challenge { type = ChallengeType.DUPLICATE_CHALLENGE, message = "A payment of the same amount was already taken" };
+				var challenge = new Challenge { type = ChallengeType.DUPLICATE_CHALLENGE };
 				Tell(l => l.OnConfirmPaymentRequest(new ConfirmPaymentRequest { Payment = payment, Challenges = new List<Challenge> { challenge } }));
 				return;
 			}
@@ -127,7 +127,7 @@ namespace com.clover.remotepay.sdk
 		private void Sign(SaleRequest request, Payment payment)
 		{
 			if (request.AutoAcceptSignature) Complete(payment);
-			else Tell(l => l.OnVerifySignatureRequest(new VerifySignatureRequest(payment, () => Complete(payment))));
+			else Tell(l => l.OnVerifySignatureRequest(new VerifySignatureRequest(() => Complete(payment))));
 		}
 
 		private void Complete(Payment payment)

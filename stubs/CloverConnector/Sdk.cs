@@ -129,7 +129,6 @@ namespace com.clover.remotepay.sdk
 	public class Challenge
 	{
 		public ChallengeType type { get; set; }
-		public string message { get; set; }
 	}
 
 	public class ConfirmPaymentRequest
@@ -142,13 +141,10 @@ namespace com.clover.remotepay.sdk
 	{
 		private readonly Action accept;
 
-		public VerifySignatureRequest(Payment payment, Action accept)
+		public VerifySignatureRequest(Action accept)
 		{
-			Payment = payment;
 			this.accept = accept;
 		}
-
-		public Payment Payment { get; }
 
 		public void Accept()
 		{
