@@ -237,7 +237,7 @@ namespace Resto.Front.Api.CloverPlugin
 
 				PluginContext.Log.Info("ReturnPayment " + sum.ToString() + " order " + (orderId ?? new Guid()).ToString() + " transaction " + transactionId.ToString());
 
-				var data = Storage.GetData((Guid)orderId, transactionId);
+				var data = orderId.HasValue ? Storage.GetData(orderId.Value, transactionId) : null;
 
 				if (data == null)
 				{
