@@ -183,12 +183,12 @@ namespace Resto.Front.Api.CloverPlugin
 				if (Settings.Default.PrintReceiptOnPOS)
 				{
 					var markup = GetMarkup(payment, order);
-					var printer1 = PluginContext.Operations.GetReportPrinter();
+					var reportPrinter = PluginContext.Operations.GetReportPrinter();
 					var document = new Document
 					{
 						Markup = markup,
 					};
-					PluginContext.Operations.Print(printer1, document);
+					PluginContext.Operations.Print(reportPrinter, document);
 				}
 				
 			}
