@@ -24,7 +24,7 @@ namespace Resto.Front.Api.CloverPlugin
 
 		private const string paymentSystemKey = "Clover";
 		private const string paymentSystemName = "Clover";
-		private com.clover.remotepay.sdk.ICloverConnector connector;
+		private ICloverConnector connector;
 		private bool ready;
 		private WaitWindow wait_window;
 		private Clover listener;
@@ -116,7 +116,7 @@ namespace Resto.Front.Api.CloverPlugin
 
 				if (response == null)
 				{
-					connector.InvokeInputOption(new com.clover.remotepay.transport.InputOption() 
+					connector.InvokeInputOption(new InputOption() 
 					{ 
 						keyPress = KeyPress.ESC,  
 						description = "Cancel"
@@ -163,13 +163,13 @@ namespace Resto.Front.Api.CloverPlugin
 				if (response.Payment.tipAmount > 0)
 				{
 					decimal donation = (decimal)response.Payment.tipAmount.Value / 100;
-					var donation_type = operationService.GetDonationTypesCompatibleWith(order).LastOrDefault(dt => dt.PaymentTypes.Any(pt => pt.Kind == PaymentTypeKind.External && pt.Name == Resto.Front.Api.CloverPlugin.PaymentType.Name));
+					var donation_type = operationService.GetDonationTypesCompatibleWith(order).LastOrDefault(dt => dt.PaymentTypes.Any(pt => pt.Kind == PaymentTypeKind.External && pt.Name == PaymentType.Name));
 					if (donation_type == null)
 					{
 						PluginContext.Operations.AddWarningMessage("Tips are not configured. Please check settings. Payment processed in braratro without tips.", paymentSystemName);
 						return;
 					}
-					var payment_type = donation_type.PaymentTypes.FirstOrDefault(x => x.Kind == PaymentTypeKind.External && x.Name == Resto.Front.Api.CloverPlugin.PaymentType.Name);
+					var payment_type = donation_type.PaymentTypes.FirstOrDefault(x => x.Kind == PaymentTypeKind.External && x.Name == PaymentType.Name);
 					if (payment_type == null)
 					{
 						PluginContext.Operations.AddWarningMessage("Tips are not configured. Please check settings. Payment processed in braratro without tips.", paymentSystemName);
@@ -285,7 +285,7 @@ namespace Resto.Front.Api.CloverPlugin
 
 				if (response == null)
 				{
-					connector.InvokeInputOption(new com.clover.remotepay.transport.InputOption() { keyPress = KeyPress.ESC, description = "Cancel" });
+					connector.InvokeInputOption(new InputOption() { keyPress = KeyPress.ESC, description = "Cancel" });
 
 					// close batch
 					connector.Closeout(new CloseoutRequest()
@@ -388,7 +388,7 @@ namespace Resto.Front.Api.CloverPlugin
 
 				if (response == null)
 				{
-					connector.InvokeInputOption(new com.clover.remotepay.transport.InputOption() { keyPress = KeyPress.ESC, description = "Cancel" });
+					connector.InvokeInputOption(new InputOption() { keyPress = KeyPress.ESC, description = "Cancel" });
 
 					// close batch
 					connector.Closeout(new CloseoutRequest()
@@ -560,7 +560,7 @@ namespace Resto.Front.Api.CloverPlugin
 				new System.Xml.Linq.XAttribute("right", right.ToString()));
 		}
 
-		public void SetConnectors(Clover listener, com.clover.remotepay.sdk.ICloverConnector connector)
+		public void SetConnectors(Clover listener, ICloverConnector connector)
 		{
 			if (this.listener != null)
 			{
