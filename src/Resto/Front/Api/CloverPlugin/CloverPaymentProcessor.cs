@@ -266,7 +266,6 @@ namespace Resto.Front.Api.CloverPlugin
 				{
 					if (wait_window != null) wait_window.Close();
 					wait_window = new WaitWindow("Please wait");
-					wait_window = new WaitWindow("Please wait");
 					wait_window.Closing += (o, e) =>
 					{
 						cancel = true;
